@@ -72,7 +72,7 @@ public class LevelCompletePopup : MonoBehaviour
         if (txtNextReward != null)
         {
             Debug.Log("setting text for next reward: " + m_reward);
-            txtNextReward.text = 25.ToString();
+            txtNextReward.text = m_reward.ToString();
         }
 
         if (btnRate != null)
