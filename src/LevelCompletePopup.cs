@@ -226,7 +226,6 @@ public class LevelCompletePopup : MonoBehaviour
     public void OnButtonSkipPressed()
     {
         GameUtils.Log("OnButtonSkipPressed");
-        Model.Instance.SelectNextLevel();
         NextScene();
     }
 

@@ -491,11 +491,11 @@ public class Model : MonoBehaviour {
 		int num = levelIndex + 1;
 		int num2 = m_selectedPackIndex;
 		int num3 = m_selectedRankIndex;
-		// Past the pack's end this moves to level 0 of the next pack, then the next rank. After
-		// the last rank it wraps to rank 0.
+		// Past the pack's end this moves on into the next pack, then the next rank. After the last
+		// rank it wraps to rank 0.
 		if (num >= packData.levels.Count)
 		{
-			num = 0;
+			num -= packData.levels.Count;
 			num2++;
 			if (num2 >= rankData.packs.Count)
 			{

@@ -20,7 +20,7 @@ public class SoundManager : MonoBehaviour {
     private float m_startVolume;
     private float m_endVolume = 1.0f;
 
-    private void Start() 
+    private void Awake() 
     {
       m_musicVolumeTimer = new Timer(0.0f);
       m_fadeVolumeTimer = new Timer(0.0f);
@@ -116,6 +116,7 @@ public class SoundManager : MonoBehaviour {
     {
         m_musicVolumeTimer.duration = _duration;
         m_musicVolumeTimer.Reset();
+        m_fadeVolumeTimer.duration = 0.0f;
         m_musicSource.volume = _volume;
     }
 

@@ -54,6 +54,15 @@ public class ModelTests
         model = Relaunch();
         Assert.True(model.GetRankData()[1].IsUnlocked());
         Assert.Equal("l_3_1", model.GetSelectedLevel().identifier);
+
+        // A special first level of the next pack unlocks the level after it.
+        model.Reset();
+        LevelData first = model.GetPackData()[1].levels[0];
+        first.specialLevel = true;
+        model.GetPackData()[1].levels[0] = first;
+        Select("rank_1", "pack_1", "l_1_3");
+        model.CurrentLevelComplete();
+        Assert.True(model.GetPackData()[1].levels[1].unlocked);
     }
 
     [Fact]

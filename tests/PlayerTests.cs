@@ -218,9 +218,12 @@ public class PlayerTests
         Assert.Equal("60", TextOf("top_coins"));
         Assert.Equal("Special Level", TextOf("txtLevel"));
 
-        // Rate is hidden once used; a new pack opens its level list.
+        // Rate is hidden once used; Skip goes on one level, and a new pack opens its level list.
         Click("btnSolve");
         Assert.False(Shown("btnRate"));
+        Click("btnSkip");
+        Assert.Equal("Level 2", TextOf("txtLevel"));
+        Click("btnSolve");
         Click("btnSkip");
         Assert.True(Shown("LevelMenu"));
         Assert.Equal("l_2_1", Model.Instance.GetSelectedLevel().identifier);
@@ -266,6 +269,12 @@ public class PlayerTests
         Assert.True(Music().volume > 0.1f && Music().volume < 1.0f);
         Program.Wait(1.0f);
         Assert.Equal(1.0, Music().volume, 3);
+        // A new duck during the fade back holds its own volume.
+        SoundManager.Instance.ChangeMusicVolume(1.0f, 0.1f);
+        Program.Wait(1.6f);
+        SoundManager.Instance.ChangeMusicVolume(2.0f, 0.2f);
+        Program.Wait(0.1f);
+        Assert.Equal(0.2f, Music().volume);
 
         Model.Instance.SetMusicEnabled(false);
         Assert.False(Music().isPlaying);
