@@ -108,10 +108,10 @@ public class Model : MonoBehaviour {
         m_lastUnlockedPack = PlayerPrefs.GetInt("lastUnlockPack", 0);
         m_lastUnlockedRank = PlayerPrefs.GetInt("lastUnlockRank", 0);
         // A stored value that is not a number makes long.Parse throw here.
-        long @long = long.Parse(PlayerPrefs.GetString("lastDailyReward", "0"));
+        long lastDailyRewardFileTime = long.Parse(PlayerPrefs.GetString("lastDailyReward", "0"));
         // Zero means no time has been stored. Stamping now on first launch means the first daily
         // reward waits a full day.
-        if (@long == 0L)
+        if (lastDailyRewardFileTime == 0L)
         {
             m_lastDailyRewardTime = DateTime.Now;
             PlayerPrefs.SetString("lastDailyReward", m_lastDailyRewardTime.ToFileTimeUtc().ToString());
@@ -119,7 +119,7 @@ public class Model : MonoBehaviour {
         }
         else
         {
-            m_lastDailyRewardTime = DateTime.FromFileTimeUtc(@long);
+            m_lastDailyRewardTime = DateTime.FromFileTimeUtc(lastDailyRewardFileTime);
         }
         m_currentExtraWordCount = PlayerPrefs.GetInt("extraWords", 0);
         // Persisted because WordJarClaimed raises the jar size after each claim.
@@ -127,8 +127,8 @@ public class Model : MonoBehaviour {
         // Backdated by the full delay, so the first interstitial check already passes the time
         // gate.
         m_lastInterstitial = DateTime.Now.Subtract(TimeSpan.FromSeconds(60.0));
-        JSONNode jSONNode = JSON.Parse(Resources.Load<TextAsset>("content").text);
-        this.LoadRanks(jSONNode["ranks"].AsArray);
+        JSONNode contentJson = JSON.Parse(Resources.Load<TextAsset>("content").text);
+        LoadRanks(contentJson["ranks"].AsArray);
     }
 
     /// <summary>
@@ -141,11 +141,9 @@ public class Model : MonoBehaviour {
 		m_levelCount = 0;
 		for (int i = 0; i < _ranks.Count; i++)
 		{
-			JSONNode jSONNode = _ranks[i];
-			string text = (string)jSONNode["id"];
-			string text2 = (string)jSONNode["name"];
-			RankData rankData = new RankData(text, text2);
-			JSONArray packsJson = jSONNode["packs"].AsArray;
+			JSONNode rankJson = _ranks[i];
+			RankData rankData = new RankData(rankJson["id"], rankJson["name"]);
+			JSONArray packsJson = rankJson["packs"].AsArray;
 			LoadPacks(packsJson, rankData, i);
 			m_rankData.Add(rankData);
 		}
@@ -155,37 +153,29 @@ public class Model : MonoBehaviour {
 	{
 		for (int i = 0; i < _packs.Count; i++)
 		{
-			JSONNode jSONNode = _packs[i];
-			JSONArray jSONArray = jSONNode["levels"].AsArray;
-			string identifier = (string)jSONNode["id"];
-			string name = (string)jSONNode["name"];
-			int num = jSONNode["reward"].AsInt;
-			PackData packData = new PackData(identifier, name, num);
+			JSONNode packJson = _packs[i];
+			JSONArray levelsJson = packJson["levels"].AsArray;
+			PackData packData = new PackData(packJson["id"], packJson["name"], packJson["reward"].AsInt);
 			// Longest anagram among the pack's normal levels, shown on the pack button as its
 			// maximum.
-			int num2 = 0;
+			int maxWordLength = 0;
 			// Only normal levels are numbered. Normal, special, normal gives "Level 1", "Special
 			// Level", "Level 2".
-			int num3 = 1;
-			for (int j = 0; j < jSONArray.Count; j++)
+			int levelNumber = 1;
+			for (int j = 0; j < levelsJson.Count; j++)
 			{
-				JSONNode jSONNode2 = jSONArray[j];
-				JSONArray jSONArray2 = jSONNode2["anagrams"].AsArray;
-				JSONArray jSONArray3 = jSONNode2["wordjar"].AsArray;
-				int num4 = jSONNode2["special_level"].AsInt;
-				bool specialLevel = num4 == 1;
-				string identifier2 = (string)jSONNode2["id"];
-				string name2 = specialLevel ? "Special Level" : ("Level " + num3++);
-				string text = (string)jSONNode2["word"];
-				int num5 = jSONNode2["special_anagram_value"].AsInt;
-				int num6 = jSONNode2["complete_value"].AsInt;
-				LevelData levelData = new LevelData(identifier2, name2, text, num5, specialLevel, num6);
+				JSONNode levelJson = levelsJson[j];
+				JSONArray anagramsJson = levelJson["anagrams"].AsArray;
+				JSONArray wordJarJson = levelJson["wordjar"].AsArray;
+				bool specialLevel = levelJson["special_level"].AsInt == 1;
+				string levelName = specialLevel ? "Special Level" : ("Level " + levelNumber++);
+				LevelData levelData = new LevelData(levelJson["id"], levelName, levelJson["word"], levelJson["special_anagram_value"].AsInt, specialLevel, levelJson["complete_value"].AsInt);
 				// PlayerPrefs keys: the level id marks solved, with "_unlocked" and "_started"
 				// suffixes for the other flags.
-				levelData.solved = (PlayerPrefs.GetInt(levelData.identifier, 0) == 1);
+				levelData.solved = PlayerPrefs.GetInt(levelData.identifier, 0) == 1;
 				// The very first level of the first pack of the first rank is always unlocked.
-				levelData.unlocked = ((_rankIndex == 0 && i == 0 && j == 0) || PlayerPrefs.GetInt(levelData.identifier + "_unlocked", 0) == 1);
-				levelData.levelStarted = (PlayerPrefs.GetInt(levelData.identifier + "_started", 0) == 1);
+				levelData.unlocked = (_rankIndex == 0 && i == 0 && j == 0) || PlayerPrefs.GetInt(levelData.identifier + "_unlocked", 0) == 1;
+				levelData.levelStarted = PlayerPrefs.GetInt(levelData.identifier + "_started", 0) == 1;
 				// Later matches overwrite earlier ones, so selection ends on the last unlocked,
 				// unsolved level in content order, special ones included.
 				if (levelData.unlocked && !levelData.solved)
@@ -194,33 +184,33 @@ public class Model : MonoBehaviour {
 					m_selectedPackIndex = i;
 					m_selectedLevelIndex = j;
 				}
-				for (int k = 0; k < jSONArray2.Count; k++)
+				for (int k = 0; k < anagramsJson.Count; k++)
 				{
-					string text2 = (string)jSONArray2[k];
+					string word = anagramsJson[k];
 					// The key is levelId + "_" + word. The same word twice in a level, or in both
 					// lists, shares one found flag.
-					Anagram item = new Anagram(levelData.identifier + "_" + text2, text2, k);
-					item.found = (PlayerPrefs.GetInt(item.identifier, 0) == 1);
-					item.hintedAmount = PlayerPrefs.GetInt(item.identifier + "_hints", 0);
-					levelData.anagrams.Add(item);
-					if (!levelData.specialLevel && item.word.Length > num2)
+					Anagram anagram = new Anagram(levelData.identifier + "_" + word, word, k);
+					anagram.found = PlayerPrefs.GetInt(anagram.identifier, 0) == 1;
+					anagram.hintedAmount = PlayerPrefs.GetInt(anagram.identifier + "_hints", 0);
+					levelData.anagrams.Add(anagram);
+					if (!levelData.specialLevel && anagram.word.Length > maxWordLength)
 					{
-						num2 = item.word.Length;
+						maxWordLength = anagram.word.Length;
 					}
 				}
-				for (int l = 0; l < jSONArray3.Count; l++)
+				for (int l = 0; l < wordJarJson.Count; l++)
 				{
-					string text3 = (string)jSONArray3[l];
-					Anagram item2 = new Anagram(levelData.identifier + "_" + text3, text3, l);
-					item2.found = (PlayerPrefs.GetInt(item2.identifier, 0) == 1);
-					levelData.extraAnagrams.Add(item2);
+					string word = wordJarJson[l];
+					Anagram extraAnagram = new Anagram(levelData.identifier + "_" + word, word, l);
+					extraAnagram.found = PlayerPrefs.GetInt(extraAnagram.identifier, 0) == 1;
+					levelData.extraAnagrams.Add(extraAnagram);
 				}
 				// Counts every level, special ones too. The "more levels" check compares against
 				// this total.
 				m_levelCount++;
 				packData.levels.Add(levelData);
 			}
-			packData.max = num2;
+			packData.max = maxWordLength;
 			_rankData.packs.Add(packData);
 		}
 	}

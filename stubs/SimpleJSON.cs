@@ -53,7 +53,7 @@ namespace SimpleJSON
             }
         }
 
-        public static explicit operator string(JSONNode _node)
+        public static implicit operator string(JSONNode _node)
         {
             if (_node.m_element?.ValueKind == JsonValueKind.String)
             {
