@@ -299,16 +299,16 @@ public class Model : MonoBehaviour {
 	/// </summary>
 	private PackData GetLastUnlockedPack()
 	{
-		for (int num = m_rankData.Count - 1; num >= 0; num--)
+		for (int i = m_rankData.Count - 1; i >= 0; i--)
 		{
-			RankData rankData = m_rankData[num];
+			RankData rankData = m_rankData[i];
 			if (!rankData.IsUnlocked())
 			{
 				continue;
 			}
-			for (int num2 = rankData.packs.Count - 1; num2 >= 0; num2--)
+			for (int j = rankData.packs.Count - 1; j >= 0; j--)
 			{
-				PackData packData = rankData.packs[num2];
+				PackData packData = rankData.packs[j];
 				if (packData.IsUnlocked())
 				{
 					return packData;
@@ -400,12 +400,12 @@ public class Model : MonoBehaviour {
 	{
 		RankData rankData = m_rankData[m_selectedRankIndex];
 		PackData packData = rankData.packs[m_selectedPackIndex];
-		LevelData value = packData.levels[m_selectedLevelIndex];
-		value.levelStarted = true;
+		LevelData levelData = packData.levels[m_selectedLevelIndex];
+		levelData.levelStarted = true;
 		// Writing the element back keeps the list current whether LevelData is a class or a
 		// struct.
-		packData.levels[m_selectedLevelIndex] = value;
-		PlayerPrefs.SetInt(value.identifier + "_started", 1);
+		packData.levels[m_selectedLevelIndex] = levelData;
+		PlayerPrefs.SetInt(levelData.identifier + "_started", 1);
 		PlayerPrefs.Save();
 	}
 
@@ -461,10 +461,10 @@ public class Model : MonoBehaviour {
 	{
 		RankData rankData = m_rankData[m_selectedRankIndex];
 		PackData packData = rankData.packs[m_selectedPackIndex];
-		LevelData value = packData.levels[m_selectedLevelIndex];
-		value.solved = true;
-		packData.levels[m_selectedLevelIndex] = value;
-		PlayerPrefs.SetInt(value.identifier, 1);
+		LevelData levelData = packData.levels[m_selectedLevelIndex];
+		levelData.solved = true;
+		packData.levels[m_selectedLevelIndex] = levelData;
+		PlayerPrefs.SetInt(levelData.identifier, 1);
 		PlayerPrefs.Save();
 		// UnlockNextLevel runs before the i < 5 test, so it is called at most six times. The chain
 		// continues only while the level just unlocked is special. With two special levels
@@ -478,53 +478,53 @@ public class Model : MonoBehaviour {
 	{
 		RankData rankData = m_rankData[m_selectedRankIndex];
 		PackData packData = rankData.packs[m_selectedPackIndex];
-		int num = levelIndex + 1;
-		int num2 = m_selectedPackIndex;
-		int num3 = m_selectedRankIndex;
+		int nextLevelIndex = levelIndex + 1;
+		int nextPackIndex = m_selectedPackIndex;
+		int nextRankIndex = m_selectedRankIndex;
 		// Past the pack's end this moves on into the next pack, then the next rank. After the last
 		// rank it wraps to rank 0.
-		if (num >= packData.levels.Count)
+		if (nextLevelIndex >= packData.levels.Count)
 		{
-			num -= packData.levels.Count;
-			num2++;
-			if (num2 >= rankData.packs.Count)
+			nextLevelIndex -= packData.levels.Count;
+			nextPackIndex++;
+			if (nextPackIndex >= rankData.packs.Count)
 			{
-				num2 = 0;
-				num3++;
-				if (num3 >= m_rankData.Count)
+				nextPackIndex = 0;
+				nextRankIndex++;
+				if (nextRankIndex >= m_rankData.Count)
 				{
-					num3 = 0;
+					nextRankIndex = 0;
 				}
 			}
 		}
-		rankData = m_rankData[num3];
-		packData = rankData.packs[num2];
-		LevelData value = packData.levels[num];
+		rankData = m_rankData[nextRankIndex];
+		packData = rankData.packs[nextPackIndex];
+		LevelData levelData = packData.levels[nextLevelIndex];
 		// Only a newly unlocked level moves the last-unlocked position that gates interstitials.
-		if (!value.unlocked)
+		if (!levelData.unlocked)
 		{
-			m_lastUnlockedLevel = num;
-			m_lastUnlockedPack = num2;
-			m_lastUnlockedRank = num3;
+			m_lastUnlockedLevel = nextLevelIndex;
+			m_lastUnlockedPack = nextPackIndex;
+			m_lastUnlockedRank = nextRankIndex;
 			PlayerPrefs.SetInt("lastUnlockLevel", m_lastUnlockedLevel);
 			PlayerPrefs.SetInt("lastUnlockPack", m_lastUnlockedPack);
 			PlayerPrefs.SetInt("lastUnlockRank", m_lastUnlockedRank);
 		}
-		value.unlocked = true;
-		packData.levels[num] = value;
-		PlayerPrefs.SetInt(value.identifier + "_unlocked", 1);
+		levelData.unlocked = true;
+		packData.levels[nextLevelIndex] = levelData;
+		PlayerPrefs.SetInt(levelData.identifier + "_unlocked", 1);
 		PlayerPrefs.Save();
-		return value.specialLevel;
+		return levelData.specialLevel;
 	}
 
 	public void FoundAnagram(int index)
 	{
 		PackData packData = m_rankData[m_selectedRankIndex].packs[m_selectedPackIndex];
-		LevelData value = packData.levels[m_selectedLevelIndex];
-		Anagram value2 = value.anagrams[index];
-		value2.found = true;
-		value.anagrams[index] = value2;
-		PlayerPrefs.SetInt(value2.identifier, 1);
+		LevelData levelData = packData.levels[m_selectedLevelIndex];
+		Anagram anagram = levelData.anagrams[index];
+		anagram.found = true;
+		levelData.anagrams[index] = anagram;
+		PlayerPrefs.SetInt(anagram.identifier, 1);
 		PlayerPrefs.Save();
 	}
 
@@ -532,11 +532,11 @@ public class Model : MonoBehaviour {
 	{
 		GameUtils.Log("AnagramHinted");
 		PackData packData = m_rankData[m_selectedRankIndex].packs[m_selectedPackIndex];
-		LevelData value = packData.levels[m_selectedLevelIndex];
-		Anagram value2 = value.anagrams[_anagramIndex];
-		value2.hintedAmount = _hintIndex;
-		value.anagrams[_anagramIndex] = value2;
-		PlayerPrefs.SetInt(value2.identifier + "_hints", value2.hintedAmount);
+		LevelData levelData = packData.levels[m_selectedLevelIndex];
+		Anagram anagram = levelData.anagrams[_anagramIndex];
+		anagram.hintedAmount = _hintIndex;
+		levelData.anagrams[_anagramIndex] = anagram;
+		PlayerPrefs.SetInt(anagram.identifier + "_hints", anagram.hintedAmount);
 		PlayerPrefs.Save();
 	}
 
@@ -551,11 +551,11 @@ public class Model : MonoBehaviour {
 		m_currentExtraWordCount++;
 		PlayerPrefs.SetInt("extraWords", m_currentExtraWordCount);
 		PackData packData = m_rankData[m_selectedRankIndex].packs[m_selectedPackIndex];
-		LevelData value = packData.levels[m_selectedLevelIndex];
-		Anagram value2 = value.extraAnagrams[index];
-		value2.found = true;
-		value.extraAnagrams[index] = value2;
-		PlayerPrefs.SetInt(value2.identifier, 1);
+		LevelData levelData = packData.levels[m_selectedLevelIndex];
+		Anagram anagram = levelData.extraAnagrams[index];
+		anagram.found = true;
+		levelData.extraAnagrams[index] = anagram;
+		PlayerPrefs.SetInt(anagram.identifier, 1);
 		PlayerPrefs.Save();
 	}
 
@@ -733,10 +733,10 @@ public class Model : MonoBehaviour {
 				PackData packData = rankData.packs[j];
 				for (int k = 0; k < packData.levels.Count; k++)
 				{
-					LevelData value = packData.levels[k];
-					value.unlocked = true;
-					packData.levels[k] = value;
-					PlayerPrefs.SetInt(value.identifier + "_unlocked", 1);
+					LevelData levelData = packData.levels[k];
+					levelData.unlocked = true;
+					packData.levels[k] = levelData;
+					PlayerPrefs.SetInt(levelData.identifier + "_unlocked", 1);
 				}
 			}
 		}
@@ -832,8 +832,8 @@ public class Model : MonoBehaviour {
 		if (!WaitingToShowMoreLevels())
 		{
 			// Defaults to 0, so any non-empty content arms the popup once.
-			int @int = PlayerPrefs.GetInt("hasDisplayedMoreLevels", 0);
-			if (@int != m_levelCount)
+			int displayedLevelCount = PlayerPrefs.GetInt("hasDisplayedMoreLevels", 0);
+			if (displayedLevelCount != m_levelCount)
 			{
 				PlayerPrefs.SetInt("waitingToShowMoreLevels", 1);
 				PlayerPrefs.Save();
