@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using System.Runtime.InteropServices;
 using SimpleJSON;
 
 /// <summary>
@@ -126,7 +125,7 @@ public class Model : MonoBehaviour {
         m_maxExtraWordCount = PlayerPrefs.GetInt("maxExtraWords", m_maxExtraWordCount);
         // Backdated by the full delay, so the first interstitial check already passes the time
         // gate.
-        m_lastInterstitial = DateTime.Now.Subtract(TimeSpan.FromSeconds(60.0));
+        m_lastInterstitial = DateTime.Now.Subtract(TimeSpan.FromSeconds(m_interstitialDelayInSeconds));
         JSONNode contentJson = JSON.Parse(Resources.Load<TextAsset>("content").text);
         LoadRanks(contentJson["ranks"].AsArray);
     }
@@ -794,7 +793,7 @@ public class Model : MonoBehaviour {
 		{
 			return false;
 		}
-		return ShowAds && (DateTime.Now - m_lastInterstitial).TotalSeconds > 60.0;
+		return ShowAds && (DateTime.Now - m_lastInterstitial).TotalSeconds > m_interstitialDelayInSeconds;
 	}
 
 	public void ShownInterstitial()
