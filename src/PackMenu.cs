@@ -33,27 +33,27 @@ public class PackMenu : MonoBehaviour
         List<RankData> rankData = Model.Instance.GetRankData();
         int selectedRankIndex = Model.Instance.GetSelectedRankIndex();
         int selectedPackIndex = Model.Instance.GetSelectedPackIndex();
-        RectTransform rectTransform = null;
-        RectTransform item = null;
+        RectTransform selectedPackButton = null;
+        RectTransform selectedRankPanel = null;
         for (int i = 0; i < rankData.Count; i++)
         {
             // Declared inside the loop so each pack callback captures its own rank.
-            RankData rankData2 = rankData[i];
-            GameObject gameObject = Object.Instantiate(adjustablePanelPrefab);
-            gameObject.transform.SetParent(content);
-            gameObject.transform.localScale = Vector3.one;
-            AdjustablePanel component = gameObject.GetComponent<AdjustablePanel>();
-            component.Initialize(rankData2.name, rankData2.IsComplete());
-            List<PackData> packs = rankData2.packs;
+            RankData rank = rankData[i];
+            GameObject panelGameObject = Instantiate(adjustablePanelPrefab);
+            panelGameObject.transform.SetParent(content);
+            panelGameObject.transform.localScale = Vector3.one;
+            AdjustablePanel rankPanel = panelGameObject.GetComponent<AdjustablePanel>();
+            rankPanel.Initialize(rank.name, rank.IsComplete());
+            List<PackData> packs = rank.packs;
             for (int j = 0; j < packs.Count; j++)
             {
                 PackData packData = packs[j];
-                GameObject gameObject2 = Object.Instantiate(packButtonPrefab);
-                PackButton component2 = gameObject2.GetComponent<PackButton>();
-                component2.Initialize(packData, delegate (string _identifier) {
+                GameObject packButtonGameObject = Instantiate(packButtonPrefab);
+                PackButton packButton = packButtonGameObject.GetComponent<PackButton>();
+                packButton.Initialize(packData, delegate (string _identifier) {
                     GameUtils.Log("OnButtonPackPressed");
                     // Rank first: SetSelectedPack only searches the selected rank.
-                    Model.Instance.SetSelectedRank(rankData2.identifier);
+                    Model.Instance.SetSelectedRank(rank.identifier);
                     Model.Instance.SetSelectedPack(_identifier);
                     SceneTransition.Instance.TransitionToScene("scene_levels");
                 });
@@ -61,24 +61,24 @@ public class PackMenu : MonoBehaviour
                 // scroll to it.
                 if (selectedRankIndex == i && selectedPackIndex == j)
                 {
-                    rectTransform = gameObject2.GetComponent<RectTransform>();
-                    item = component.GetComponent<RectTransform>();
+                    selectedPackButton = packButtonGameObject.GetComponent<RectTransform>();
+                    selectedRankPanel = rankPanel.GetComponent<RectTransform>();
                 }
-                component.Add(component2.GetComponent<RectTransform>());
+                rankPanel.Add(packButton.GetComponent<RectTransform>());
             }
         }
-        StartCoroutine(FocusOnSelected(rectTransform, item));
+        StartCoroutine(FocusOnSelected(selectedPackButton, selectedRankPanel));
         if (Model.Instance.WaitingToShowMoreLevels())
         {
             // The zero offsets below stretch the popup over its anchor area; dismissing it records
             // the current level total.
-            GameObject gameObject3 = Object.Instantiate(Resources.Load<GameObject>("prefabs/generic_popup"));
-            gameObject3.transform.SetParent(GameObject.Find("Canvas").transform);
-            gameObject3.transform.localScale = Vector3.one;
-            RectTransform component3 = gameObject3.GetComponent<RectTransform>();
-            component3.offsetMax = Vector2.zero;
-            component3.offsetMin = Vector2.zero;
-            gameObject3.GetComponent<GenericPopup>().Initialize("MORE LEVELS", "Thanks for playing Word Desserts!\nMore levels will be coming!", delegate () {
+            GameObject popup = Instantiate(Resources.Load<GameObject>("prefabs/generic_popup"));
+            popup.transform.SetParent(GameObject.Find("Canvas").transform);
+            popup.transform.localScale = Vector3.one;
+            RectTransform rectTransform = popup.GetComponent<RectTransform>();
+            rectTransform.offsetMax = Vector2.zero;
+            rectTransform.offsetMin = Vector2.zero;
+            popup.GetComponent<GenericPopup>().Initialize("MORE LEVELS", "Thanks for playing Word Desserts!\nMore levels will be coming!", delegate () {
                 Model.Instance.MoreLevelsDisplayed();
             });
         }
@@ -93,16 +93,13 @@ public class PackMenu : MonoBehaviour
         Vector2 levelSize = _rectTransform.rect.size;
         Vector3 levelPosition = _rectTransform.localPosition;
         Vector3 parentPosition = _selectedParentRectTransform.localPosition;
-        RectTransform component = GameObject.Find("Canvas").GetComponent<RectTransform>();
-        Vector2 size = component.rect.size;
         // Aims three button heights beyond the selected button. Example: panel y -800, button y
         // -50, height 100 gives -550, so content moves to 550.
-        float num = parentPosition.y + levelPosition.y + levelSize.y * (float)levelSpacing;
-        num = Mathf.Min(num, 0f);
+        float contentY = parentPosition.y + levelPosition.y + levelSize.y * levelSpacing;
+        contentY = Mathf.Min(contentY, 0f);
         // Clamped so the content never scrolls past its top or bottom edge.
-        num = Mathf.Max(num, -(content.rect.height - scrollRectTransform.rect.height));
-        content.localPosition = new Vector3(0f, -num, 0f);
-        yield break;
+        contentY = Mathf.Max(contentY, -(content.rect.height - scrollRectTransform.rect.height));
+        content.localPosition = new Vector3(0f, -contentY, 0f);
     }
 
     public void OnButtonBackPressed()
