@@ -30,10 +30,10 @@ public class PackButton : MonoBehaviour
         badge.SetActive(_packData.IsComplete());
         // A locked pack is dimmed to 40% alpha and its Button is disabled, so clicks never reach
         // OnButtonPressed.
-        bool flag = !_packData.IsUnlocked();
-        play.SetActive(!flag);
-        locked.SetActive(flag);
-        if (flag)
+        bool isLocked = !_packData.IsUnlocked();
+        play.SetActive(!isLocked);
+        locked.SetActive(isLocked);
+        if (isLocked)
         {
             SetAlpha(txtName, 0.4f);
             SetAlpha(txtDessertCount, 0.4f);
