@@ -242,8 +242,8 @@ public class LevelCompletePopup : MonoBehaviour
         Model.NextLevelType nextLevelType = Model.Instance.GetNextLevelType();
         Model.Instance.SelectNextLevel();
 
-        // An unset value (default) is treated as a normal level.
-        if(nextLevelType == Model.NextLevelType.NORMAL_LEVEL || nextLevelType == default(Model.NextLevelType))
+        // A special level opens the level scene like a normal one.
+        if(nextLevelType == Model.NextLevelType.NORMAL_LEVEL || nextLevelType == Model.NextLevelType.SPECIAL_LEVEL)
         {
             SceneTransition.Instance.TransitionToScene("scene_level");
             Close();
