@@ -56,8 +56,8 @@ public class LevelMenu : MonoBehaviour
 
         scrollRect.content = panelGameObject.GetComponent<RectTransform>();
 
-        AdjustablePanel package = panelGameObject.GetComponent<AdjustablePanel>();
-        package.Initialize(packData.name, packData.IsComplete());
+        AdjustablePanel packPanel = panelGameObject.GetComponent<AdjustablePanel>();
+        packPanel.Initialize(packData.name, packData.IsComplete());
 
         int selectedLevelIndex = Model.Instance.GetSelectedLevelIndex();
         RectTransform selectedLevel = null;
@@ -77,7 +77,7 @@ public class LevelMenu : MonoBehaviour
                 selectedLevel = levelButton.GetComponent<RectTransform>();
             }
 
-            package.Add(button.GetComponent<RectTransform>());
+            packPanel.Add(button.GetComponent<RectTransform>());
         }
 
         // Focus only happens when this is the selected pack and the selected index matched a
@@ -90,7 +90,7 @@ public class LevelMenu : MonoBehaviour
         if(TutorialScreen.CanShowLevelTutorial(Model.Instance.GetSelectedLevelIndex(), Model.Instance.GetSelectedPackIndex(), Model.Instance.GetSelectedRankIndex()))
         {
             // The tutorial points at the first level button.
-            StartCoroutine(ShowLevelTutorial(package.GetContentChild(0)));
+            StartCoroutine(ShowLevelTutorial(packPanel.GetContentChild(0)));
         }
     }
 
